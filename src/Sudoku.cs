@@ -313,7 +313,7 @@ namespace SodokuSolver
             Sudoku sudoku = new Sudoku(aBase);
             foreach (FieldXML F in info.Fields)
             {
-                sudoku.mFieldCollection.GetField(F.Row, F.Column, mBase).SetValue(F.Value, true);
+                sudoku.mFieldCollection.GetField(F.Row, F.Column, aBase).SetValue(F.Value, true);
             }
             return sudoku;
         }
