@@ -14,6 +14,8 @@ namespace SodokuSolver
         /// </summary>
         private const int GRIDSIZE = 285;
 
+        private const string FILEFILTER = "Sudoku (*.xml)|*.xml";
+
         private Sudoku mSudoku;
         private Field mSelectedField;
 
@@ -96,7 +98,7 @@ namespace SodokuSolver
         {
             using (SaveFileDialog lDialog = new SaveFileDialog())
             {
-                lDialog.Filter = "Sudoku (*.xml)|*.xml";
+                lDialog.Filter = FILEFILTER;
                 if (lDialog.ShowDialog(this) == DialogResult.OK)
                 {
                     mSudoku.Save(lDialog.FileName);
@@ -108,7 +110,7 @@ namespace SodokuSolver
         {
             using (OpenFileDialog lDialog = new OpenFileDialog())
             {
-                lDialog.Filter = "Sudoku (*.xml)|*.xml";
+                lDialog.Filter = FILEFILTER;
                 if (lDialog.ShowDialog(this) == DialogResult.OK)
                 {
                     SetSudoku(mSudoku.Load(lDialog.FileName, ChosenBase));
@@ -153,10 +155,11 @@ namespace SodokuSolver
             else if (e.KeyChar >= '0' && e.KeyChar <= '9')
             {
                 int lNumber = mTyped * 10 + (e.KeyChar - '0');
-                if (lNumber <= mSudoku.mBase * mSudoku.mBase)
+                int lMaximum = mSudoku.mBase * mSudoku.mBase;
+                if (lNumber <= lMaximum)
                 {
                     SetSelectedValue(lNumber);
-                    if (lNumber * 10 <= mSudoku.mBase * mSudoku.mBase)
+                    if (lNumber * 10 <= lMaximum)
                     {
                         mTyped = lNumber;
                     }
