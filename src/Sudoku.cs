@@ -354,6 +354,7 @@ namespace SodokuSolver
                     Pen sp = new Pen(Color.FromArgb(100, Color.Red), FIELDWIDTH_INTERNHALF);
                     sp.Alignment = PenAlignment.Inset;
                     aGraphics.DrawRectangle(sp, new Rectangle(F.PosX - FIELDWIDTH_INTERNHALF, F.PosY - FIELDWIDTH_INTERNHALF, FIELDWIDTH_INTERN, FIELDWIDTH_INTERN));
+                    sp.Dispose();
                 }
                 
                 if (aShowPossible)
@@ -367,14 +368,16 @@ namespace SodokuSolver
                     else
                     {
                         // Candidates too wide for one line are split after just over half the
-                        // characters, and the first part is forced to end with a comma. For
-                        // example, "1,2,3,4,5" (9 chars) takes 5 chars, "1,2,3", then becomes
-                        // "1,2,3,". Removing that from the string leaves "4,5" for the second
-                        // line, which is drawn from the cell centre.
+                        // characters, and the first part is extended to the next comma, or to the
+                        // end. For example, "1,2,3,4,5" (9 chars) takes 5 chars, "1,2,3", then
+                        // becomes "1,2,3,"; "1,2,10,11" takes "1,2,1" and becomes "1,2,10,".
+                        // Removing that from the string leaves the rest for the second line, which
+                        // is drawn from the cell centre.
                         string n1 = numbers.Substring(0, (numbers.Length / 2) + 1);
                         if (!n1.EndsWith(","))
                         {
-                            n1 = n1 + ",";
+                            int lComma = numbers.IndexOf(',', n1.Length);
+                            n1 = lComma < 0 ? numbers : numbers.Substring(0, lComma + 1);
                         }
                         string n2 = numbers.Replace(n1, "");
                         aGraphics.DrawString(n1, f1, Brushes.DarkBlue, new PointF(F.PosX - FIELDWIDTH_INTERNHALF, F.PosY - FIELDWIDTH_INTERNHALF));
@@ -395,6 +398,9 @@ namespace SodokuSolver
                 int y = s.mFields[1].PosY - FIELDWIDTHHALF;
                 aGraphics.DrawRectangle( p, x, y, mBase * FIELDWIDTH, mBase * FIELDWIDTH );
             }
+            p.Dispose();
+            f.Dispose();
+            f1.Dispose();
         }
 
         private void Paint(Graphics aGraphics, Field aClickedField)
@@ -431,6 +437,7 @@ namespace SodokuSolver
                     aGraphics.DrawRectangle(p, new Rectangle(F.PosX - FIELDWIDTH_INTERNHALF, F.PosY - FIELDWIDTH_INTERNHALF, FIELDWIDTH_INTERN, FIELDWIDTH_INTERN));
                 }
             }
+            p.Dispose();
         }
     }
 }
