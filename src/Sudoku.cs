@@ -212,15 +212,15 @@ namespace SodokuSolver
             Solve();
 
             bool solved = false;
-            for (int ctn = 1; ctn <= BaseLength; ctn++)
+            for (int number = 1; number <= BaseLength; number++)
             {
-                Field CeOnlyOne;
+                Field onlyField;
                 foreach (Set s in mRowCollection.Values)
                 {
-                    CeOnlyOne = s.ContainsOnlyOne(ctn);
-                    if (CeOnlyOne != null)
+                    onlyField = s.ContainsOnlyOne(number);
+                    if (onlyField != null)
                     {
-                        CeOnlyOne.SetValue(ctn, false);
+                        onlyField.SetValue(number, false);
                         if (this.FieldChanged != null)
                             this.FieldChanged(new Object(), new EventArgs());
 
@@ -229,10 +229,10 @@ namespace SodokuSolver
                 }
                 foreach (Set s in mColumnCollection.Values)
                 {
-                    CeOnlyOne = s.ContainsOnlyOne(ctn);
-                    if (CeOnlyOne != null)
+                    onlyField = s.ContainsOnlyOne(number);
+                    if (onlyField != null)
                     {
-                        CeOnlyOne.SetValue(ctn, false);
+                        onlyField.SetValue(number, false);
                         if (this.FieldChanged != null)
                             this.FieldChanged(new Object(), new EventArgs());
 
@@ -241,10 +241,10 @@ namespace SodokuSolver
                 }
                 foreach (Set s in mQuadCollection.Values)
                 {
-                    CeOnlyOne = s.ContainsOnlyOne(ctn);
-                    if (CeOnlyOne != null)
+                    onlyField = s.ContainsOnlyOne(number);
+                    if (onlyField != null)
                     {
-                        CeOnlyOne.SetValue(ctn, false);
+                        onlyField.SetValue(number, false);
                         if (this.FieldChanged != null)
                             this.FieldChanged(new Object(), new EventArgs());
 
