@@ -116,29 +116,29 @@ namespace SodokuSolver
             }
 
             // Quads are numbered from 1 in row-major order over the blocks. For base 3, block i=2,
-            // k=3 covers rows 4-6 and columns 7-9 and gets Z=6.
-            int Z = 1;
+            // k=3 covers rows 4-6 and columns 7-9 and gets quadNumber 6.
+            int quadNumber = 1;
             
             // Quads
             for (int i = 1; i <= mBase; i++)
             {                
                 for (int k = 1; k <= mBase; k++)
                 {
-                    // O numbers the cells inside a quad from 1, row by row. Index 1 is therefore
-                    // always the block's top-left cell, and Paint relies on that.
-                    int O = 1;
+                    // fieldNumber numbers the cells inside a quad from 1, row by row. Index 1 is
+                    // therefore always the block's top-left cell, and Paint relies on that.
+                    int fieldNumber = 1;
                     Set s = new Set(SetType.Quad, mBase);
                     for (int I = ((i - 1) * mBase) + 1; I < (i * mBase) + 1; I++)
                     {
                         for (int K = ((k - 1) * mBase) + 1; K < (k * mBase) + 1; K++)
                         {
-                            s.mFields[O] = mFieldCollection.GetField(I, K, mBase);
+                            s.mFields[fieldNumber] = mFieldCollection.GetField(I, K, mBase);
                             mFieldCollection.GetField(I, K, mBase).mQuads = s;
-                            O++;
+                            fieldNumber++;
                         }
                     }                    
-                    mQuadCollection.Add(Z, s);
-                    Z++;
+                    mQuadCollection.Add(quadNumber, s);
+                    quadNumber++;
                 }
             }
 
